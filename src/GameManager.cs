@@ -34,7 +34,6 @@ public class GameManager : MonoBehaviour {
         current = this;
     }
     void Start () {
-        levelNumberDisplay.text = "Level " + Mathf.Round(level+1);
         dt = DateTime.Now;
 
         print(dt);
@@ -65,6 +64,7 @@ public class GameManager : MonoBehaviour {
         }
         flags[0].SetActive(true);
         levels[level].SetActive(true);
+        levelNumberDisplay.text = "Level " + Mathf.Round(level+1);
         
 		liveUpdate ();
         InvokeRepeating("FindInvaders", 0.2f, 0.2f);
@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour {
 
     void FindInvaders() {
         invaders = GameObject.FindGameObjectsWithTag("invaders");
+        levelDone();
     }
     
     
@@ -111,7 +112,6 @@ public class GameManager : MonoBehaviour {
 	IEnumerator nextLevel() {
 		
 		yield return new WaitForEndOfFrame ();
-        levelNumberDisplay.text = "Level " + Mathf.Round(level);
 		missionComplete.SetActive (false);
         if (increment <= 3) {
             increment++;
@@ -156,6 +156,7 @@ public class GameManager : MonoBehaviour {
                 levels[level].SetActive(true);
             }
         }
+        levelNumberDisplay.text = "Level " + Mathf.Round(level+1);
         yield return 0;
 	}
 	IEnumerator complete () {

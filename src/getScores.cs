@@ -28,7 +28,7 @@ public class getScores : MonoBehaviour
     }
     public void GetScoresGG() {
         if(PlayGamesPlatform.Instance.localUser.authenticated) {
-            PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_ID_1", LeaderboardStart.PlayerCentered, 10, LeaderboardCollection.Public,
+            PlayGamesPlatform.Instance.LoadScores("YOUR_LEADERBOARD_ID_2", LeaderboardStart.PlayerCentered, 10, LeaderboardCollection.Public,
                 LeaderboardTimeSpan.AllTime, (LeaderboardScoreData data) => {
                     uID = data.PlayerScore.userID;
                     uScore = data.PlayerScore.formattedValue;

@@ -7,7 +7,8 @@ public class levelSelector : MonoBehaviour {
 
     void Start()
     {
-
+        dot = GetComponent<Button>();
+        dot.onClick.AddListener(levelSetter);
     }
 
     void levelSetter() {
