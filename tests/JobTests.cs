@@ -49,6 +49,15 @@ public class JobTests {
     static GameObject Laser { get { return PlayerController.current.laser; } }
     static GameObject EnemyShot { get { return GameObject.Find("e4").GetComponent<enemyFire>().projectile; } }
 
+    static void LoseTheLastLife(int score) {
+        Boot("scene3");
+        Engine.Run(1.5f);
+        GameManager.current.lives = 0;
+        scoreManager.current.scoreCount = score;
+        Engine.Run(0.1f);
+        Hit(PlayerController.current.gameObject, EnemyShot);
+    }
+
     static void ClearWave() {
         foreach (GameObject g in GameObject.FindGameObjectsWithTag("invaders")) UnityEngine.Object.Destroy(g);
         Engine.Run(0.5f);
@@ -325,22 +334,14 @@ public class JobTests {
 
     [Fact]
     public void OutOfLivesShowsTheRewardVideoAndPostsTheHiScore() {
-        Boot("scene3");
-        Engine.Run(1.5f);
-        GameManager.current.lives = 0;
-        scoreManager.current.scoreCount = 300;
-        Engine.Run(0.1f);
-        Hit(PlayerController.current.gameObject, EnemyShot);
+        LoseTheLastLife(300);
         Assert.True(Shown("RewardVideo"));
         Assert.Equal(300, Posted());
     }
 
     [Fact]
     public void RewardBringsTheShipBack() {
-        Boot("scene3");
-        Engine.Run(1.5f);
-        GameManager.current.lives = 0;
-        Hit(PlayerController.current.gameObject, EnemyShot);
+        LoseTheLastLife(0);
         Scenes.Click("Reward");
         Engine.Run(1.1f);
         Assert.False(Shown("RewardVideo"));
@@ -349,10 +350,7 @@ public class JobTests {
 
     [Fact]
     public void MenuGoesBackToTheMenu() {
-        Boot("scene3");
-        Engine.Run(1.5f);
-        GameManager.current.lives = 0;
-        Hit(PlayerController.current.gameObject, EnemyShot);
+        LoseTheLastLife(0);
         Scenes.Click("Menu");
         Engine.Run(0.1f);
         Assert.Equal("menu", Engine.sceneName);
