@@ -32,7 +32,6 @@ namespace UnityEngine {
             float d = Distance(current, target);
             return d <= maxDistanceDelta || d == 0 ? target : current + (target - current) * (maxDistanceDelta / d);
         }
-        public override string ToString() { return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")"; }
     }
 
     public struct Quaternion {
@@ -84,7 +83,6 @@ namespace UnityEngine {
         public static bool HasKey(string key) { return Engine.prefs.ContainsKey(key); }
         public static int GetInt(string key) { return Engine.prefs.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static void SetInt(string key, int value) { Engine.prefs[key] = value; }
-        public static string GetString(string key) { return Engine.prefs.TryGetValue(key, out object v) && v is string s ? s : ""; }
         public static void SetString(string key, string value) { Engine.prefs[key] = value; }
         public static void DeleteKey(string key) { Engine.prefs.Remove(key); }
         public static void Save() { }
