@@ -56,9 +56,10 @@ public class MoveAttack : MonoBehaviour
 
     void findPlayer()
     {
-        if (gameObject != null)
+        GameObject found = GameObject.FindGameObjectWithTag("Player");
+        if (found != null)
         {
-            player = GameObject.FindGameObjectWithTag("Player").transform;
+            player = found.transform;
         }
     }
 

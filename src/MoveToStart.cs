@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using UnityEngine;
@@ -102,14 +103,14 @@ public class MoveToStart : MonoBehaviour {
 
 
 		// Only the first two values are read and z is 0, so "1.5,-2" becomes (1.5, -2, 0).
-		Vector3 po1 = new Vector3 (float.Parse (name [0]), float.Parse (name [1]));
-		Vector3 po2 = new Vector3 (float.Parse (type [0]), float.Parse (type [1]));
-		Vector3 po3 = new Vector3 (float.Parse (location [0]), float.Parse (location [1]));
-		Vector3 po4 = new Vector3 (float.Parse (size [0]), float.Parse (size [1]));
-		Vector3 po5 = new Vector3 (float.Parse (p5 [0]), float.Parse (p5 [1]));
-		Vector3 po6 = new Vector3 (float.Parse (p6 [0]), float.Parse (p6 [1]));
-		Vector3 po7 = new Vector3 (float.Parse (p7 [0]), float.Parse (p7 [1]));
-		Vector3 po8 = new Vector3 (float.Parse (p8 [0]), float.Parse (p8 [1]));
+		Vector3 po1 = new Vector3 (float.Parse (name [0], CultureInfo.InvariantCulture), float.Parse (name [1], CultureInfo.InvariantCulture));
+		Vector3 po2 = new Vector3 (float.Parse (type [0], CultureInfo.InvariantCulture), float.Parse (type [1], CultureInfo.InvariantCulture));
+		Vector3 po3 = new Vector3 (float.Parse (location [0], CultureInfo.InvariantCulture), float.Parse (location [1], CultureInfo.InvariantCulture));
+		Vector3 po4 = new Vector3 (float.Parse (size [0], CultureInfo.InvariantCulture), float.Parse (size [1], CultureInfo.InvariantCulture));
+		Vector3 po5 = new Vector3 (float.Parse (p5 [0], CultureInfo.InvariantCulture), float.Parse (p5 [1], CultureInfo.InvariantCulture));
+		Vector3 po6 = new Vector3 (float.Parse (p6 [0], CultureInfo.InvariantCulture), float.Parse (p6 [1], CultureInfo.InvariantCulture));
+		Vector3 po7 = new Vector3 (float.Parse (p7 [0], CultureInfo.InvariantCulture), float.Parse (p7 [1], CultureInfo.InvariantCulture));
+		Vector3 po8 = new Vector3 (float.Parse (p8 [0], CultureInfo.InvariantCulture), float.Parse (p8 [1], CultureInfo.InvariantCulture));
 
 
 

@@ -114,7 +114,7 @@ public class PlayerController : MonoBehaviour {
                 }
             }
         }
-        else if (Input.GetAxisRaw("Fire1") > 0 && joystick.activeInHierarchy) {
+        else if (Input.GetAxisRaw("Fire1") > 0 && !joystick.activeInHierarchy) {
             //if the laser gameobject is inactive and time is less than the next fire..
             if (!laser.gameObject.activeInHierarchy) {
                 if (Time.time > nextFire) {

@@ -69,7 +69,7 @@ public class enemieDamage : MonoBehaviour {
                             GameObject obj = (GameObject)GameObject.Instantiate(defObject[0], transform.position, Quaternion.identity);
                         }
                     }
-                } else if (currentLevel > 5) {
+                } else if (currentLevel >= 5) {
                     if(gameObject.name.Contains("e4")) {
                         if (spawnBonus) {
                             if (defObject.Length > 0) {
@@ -80,6 +80,7 @@ public class enemieDamage : MonoBehaviour {
                         }
                     }
                 }
+                enemyCurrentHP--;
                 if (enemyCurrentHP <= 0 && !boss) {
                     float distancefrmPlyr = Vector3.Distance(player.position, transform.position);
 
@@ -101,8 +102,6 @@ public class enemieDamage : MonoBehaviour {
                         }
                         scoreManager.current.scoreText.transform.DOPunchScale(new Vector3(0.25f, 0.15f), 0.25f, 1, 0.15f);
                     }
-                } else {
-                    enemyCurrentHP--;
                 }
             } else {
                 enemyCurrentHP--;
@@ -115,12 +114,13 @@ public class enemieDamage : MonoBehaviour {
                     points.SetActive(true);
                 }
                 MF_AutoPool.Spawn(explosionEffect, transform.position, Quaternion.identity);
+                GetComponent<Collider2D>().enabled = false;
                 StartCoroutine("death");
-            } else {
+            } else if (enemyCurrentHP > 0) {
                 MF_AutoPool.Spawn(explosionEffect, transform.position, Quaternion.identity);
             }
 
-            if (enemyCurrentHP <= 0) {
+            if (enemyCurrentHP <= 0 && !boss) {
                 MF_AutoPool.Spawn(explosionEffect, transform.position, Quaternion.identity);
                 Destroy(gameObject);
             }
@@ -149,7 +149,7 @@ public class enemieDamage : MonoBehaviour {
             Color color = GetComponent<Renderer>().material.color;
             for (int i = 0; i < 15; i++) {
                 yield return new WaitForSeconds(0.25f);
-                GetComponent<Renderer>().material.color = Color.red;
+                GetComponent<Renderer>().material.color = i % 2 == 0 ? Color.red : color;
             }
             GetComponent<Renderer>().material.color = Color.white;
         } else {

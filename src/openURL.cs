@@ -33,6 +33,7 @@ public class openURL : MonoBehaviour {
 		} else {
             Color c = GetComponent<Button>().targetGraphic.color;
             c = Color.red;
+            GetComponent<Button>().targetGraphic.color = c;
             PlayerPrefs.DeleteKey ("joystick");
 			_joystickDisabled.SetActive (true);
 		}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using GooglePlayGames;
@@ -160,7 +161,17 @@ public class JobTests {
 
     [Fact]
     public void InvadersFlyInOnTheirPathsAndSettleInTheirSlots() {
-        Boot("scene3", 1);
+        // On a device whose locale writes 0,6 for 0.6; the data file keeps its points.
+        CultureInfo was = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try {
+            Boot("scene3", 1);
+        } finally {
+            CultureInfo.CurrentCulture = was;
+        }
         GameObject e1 = GameObject.Find("e1"), b1 = GameObject.Find("b1");
         float nearest = float.MaxValue;
         for (int i = 0; i < 300; i++) {
@@ -263,6 +274,14 @@ public class JobTests {
         Assert.False(Shown("e4"));
         Assert.True(Shown("explosion(Clone)"));
         Boot("scene3");
+        enemieDamage tough = GameObject.Find("e3").GetComponent<enemieDamage>();
+        tough.enemyMaxHp = tough.enemyCurrentHP = 2;
+        Hit(tough.gameObject, Laser);
+        Assert.True(Shown("e3"));
+        Hit(tough.gameObject, Laser);
+        Assert.False(Shown("e3"));
+        Assert.Equal(100, scoreManager.current.scoreCount);
+        Boot("scene3");
         GameObject e4 = GameObject.Find("e4");
         e4.transform.position = new Vector3(0, 1);
         Hit(e4, Laser);
@@ -279,7 +298,11 @@ public class JobTests {
         Hit(boss, Laser);
         Hit(boss, Laser);
         Assert.Equal(500, scoreManager.current.scoreCount);
+        Assert.True(Shown("boss"));
+        int explosions = Count("explosion(Clone)");
+        Engine.Run(0.5f);
         Assert.False(Shown("boss"));
+        Assert.Equal(explosions + 1, Count("explosion(Clone)"));
     }
 
     [Fact]
