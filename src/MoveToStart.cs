@@ -91,10 +91,10 @@ public class MoveToStart : MonoBehaviour {
 		XmlNodeList lsNode = xmlDoc.GetElementsByTagName("Data"); // array of the level nodes.
 		XmlNode xNode = lsNode.Item (0);
 
-		string[] name = xNode.SelectSingleNode("P1").InnerText.Split(new char[] {','}); 
-		string[] type = xNode.SelectSingleNode("P2").InnerText.Split(new char[] {','}); 
-		string[] location = xNode.SelectSingleNode("P3").InnerText.Split(new char[] {','}); 
-		string[] size = xNode.SelectSingleNode("P4").InnerText.Split(new char[] {','}); 
+		string[] p1 = xNode.SelectSingleNode("P1").InnerText.Split(new char[] {','}); 
+		string[] p2 = xNode.SelectSingleNode("P2").InnerText.Split(new char[] {','}); 
+		string[] p3 = xNode.SelectSingleNode("P3").InnerText.Split(new char[] {','}); 
+		string[] p4 = xNode.SelectSingleNode("P4").InnerText.Split(new char[] {','}); 
 		string[] p5 = xNode.SelectSingleNode("P5").InnerText.Split(new char[] {','}); 
 		string[] p6 = xNode.SelectSingleNode("P6").InnerText.Split(new char[] {','}); 
 		string[] p7 = xNode.SelectSingleNode("P7").InnerText.Split(new char[] {','}); 
@@ -103,10 +103,10 @@ public class MoveToStart : MonoBehaviour {
 
 
 		// Only the first two values are read and z is 0, so "1.5,-2" becomes (1.5, -2, 0).
-		Vector3 po1 = new Vector3 (float.Parse (name [0], CultureInfo.InvariantCulture), float.Parse (name [1], CultureInfo.InvariantCulture));
-		Vector3 po2 = new Vector3 (float.Parse (type [0], CultureInfo.InvariantCulture), float.Parse (type [1], CultureInfo.InvariantCulture));
-		Vector3 po3 = new Vector3 (float.Parse (location [0], CultureInfo.InvariantCulture), float.Parse (location [1], CultureInfo.InvariantCulture));
-		Vector3 po4 = new Vector3 (float.Parse (size [0], CultureInfo.InvariantCulture), float.Parse (size [1], CultureInfo.InvariantCulture));
+		Vector3 po1 = new Vector3 (float.Parse (p1 [0], CultureInfo.InvariantCulture), float.Parse (p1 [1], CultureInfo.InvariantCulture));
+		Vector3 po2 = new Vector3 (float.Parse (p2 [0], CultureInfo.InvariantCulture), float.Parse (p2 [1], CultureInfo.InvariantCulture));
+		Vector3 po3 = new Vector3 (float.Parse (p3 [0], CultureInfo.InvariantCulture), float.Parse (p3 [1], CultureInfo.InvariantCulture));
+		Vector3 po4 = new Vector3 (float.Parse (p4 [0], CultureInfo.InvariantCulture), float.Parse (p4 [1], CultureInfo.InvariantCulture));
 		Vector3 po5 = new Vector3 (float.Parse (p5 [0], CultureInfo.InvariantCulture), float.Parse (p5 [1], CultureInfo.InvariantCulture));
 		Vector3 po6 = new Vector3 (float.Parse (p6 [0], CultureInfo.InvariantCulture), float.Parse (p6 [1], CultureInfo.InvariantCulture));
 		Vector3 po7 = new Vector3 (float.Parse (p7 [0], CultureInfo.InvariantCulture), float.Parse (p7 [1], CultureInfo.InvariantCulture));
