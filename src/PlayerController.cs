@@ -223,13 +223,13 @@ public class PlayerController : MonoBehaviour {
             source[0].PlayOneShot(laserSound, 0.25f);
 			if (!doubleFire) {
 				nextFire = Time.time + fireRate;
-				MF_AutoPool.Spawn (laser, muzzle1.transform.position, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
+				MF_AutoPool.Spawn (laser, muzzle1.transform.position, Quaternion.identity);
 			}
 
 			if (doubleFire) {
 				nextFire = Time.time + fireRate;
-                MF_AutoPool.Spawn (laser, muzzle2.transform.position, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
-				MF_AutoPool.Spawn (laser, muzzle3.transform.position, Quaternion.Euler (new Vector3 (0f, 0f, 0f)));
+                MF_AutoPool.Spawn (laser, muzzle2.transform.position, Quaternion.identity);
+				MF_AutoPool.Spawn (laser, muzzle3.transform.position, Quaternion.identity);
 				player2.SetActive (true);
 			}
 		}

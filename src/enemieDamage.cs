@@ -86,7 +86,7 @@ public class enemieDamage : MonoBehaviour {
 
                     if (distancefrmPlyr <= 3.15f) {
                         if (DoublePoints) {
-                            DoublePoints.transform.rotation = Quaternion.Euler(0, 0, 0);
+                            DoublePoints.transform.rotation = Quaternion.identity;
                             DoublePoints.SetActive(true);
                             scoreManager.current.scoreCount = scoreManager.current.scoreCount + scorePoint*2;
                         } else {
@@ -94,7 +94,7 @@ public class enemieDamage : MonoBehaviour {
                         }
                     } else {
                         if (points) {
-                            points.transform.rotation = Quaternion.Euler(0, 0, 0);
+                            points.transform.rotation = Quaternion.identity;
                             points.SetActive(true);
                             scoreManager.current.scoreCount = scoreManager.current.scoreCount + scorePoint;
                         } else {
@@ -110,7 +110,7 @@ public class enemieDamage : MonoBehaviour {
             if (boss && enemyCurrentHP <= 0) {
                 scoreManager.current.scoreCount = scoreManager.current.scoreCount + scorePoint;
                 if (points) {
-                    points.transform.rotation = Quaternion.Euler(0, 0, 0);
+                    points.transform.rotation = Quaternion.identity;
                     points.SetActive(true);
                 }
                 MF_AutoPool.Spawn(explosionEffect, transform.position, Quaternion.identity);

@@ -50,7 +50,7 @@ public class enemyFire : MonoBehaviour {
         if (Time.time > nextFire) {
             nextFire = Time.time + fireRate;
             if (muzzle) {
-                MF_AutoPool.Spawn(projectile, muzzle.transform.position, Quaternion.Euler(new Vector3(0.0f, 0.0f, 0.0f)));
+                MF_AutoPool.Spawn(projectile, muzzle.transform.position, Quaternion.identity);
             }
         }
     }
