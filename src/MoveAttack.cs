@@ -296,14 +296,14 @@ public class MoveAttack : MonoBehaviour
         new Vector3(Random.Range(-1, 1), -3.4f, 0)
 
         };
-        waypoints02 = new[] { new Vector3(1.9617910f, 2.1367420f, (0f)),
+        waypoints02 = new[] { new Vector3(1.9617910f, 2.1367420f, 0f),
       
 
-        new Vector3(0.8982084f, 1.454605f, (0f)),
-            new Vector3(1.655595f, 1.218973f, (0f)),
-            new Vector3(0.6541620f, 1.109573f , (0f)),
-            new Vector3(1.428380f, 0.7224641f , (0f)),
-            new Vector3(0.3932852f, -2.761515f, (0f)),
+        new Vector3(0.8982084f, 1.454605f, 0f),
+            new Vector3(1.655595f, 1.218973f, 0f),
+            new Vector3(0.6541620f, 1.109573f , 0f),
+            new Vector3(1.428380f, 0.7224641f , 0f),
+            new Vector3(0.3932852f, -2.761515f, 0f),
 
 
         };

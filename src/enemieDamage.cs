@@ -66,7 +66,7 @@ public class enemieDamage : MonoBehaviour {
                 if (currentLevel > 1 && currentLevel < 5 && spawnBonus) {
                     if (defObject.Length > 0) {
                         if (gameObject.name.Contains("e4")) {
-                            GameObject obj = (GameObject)GameObject.Instantiate(defObject[0], transform.position, Quaternion.identity);
+                            GameObject.Instantiate(defObject[0], transform.position, Quaternion.identity);
                         }
                     }
                 } else if (currentLevel >= 5) {
@@ -74,7 +74,7 @@ public class enemieDamage : MonoBehaviour {
                         if (spawnBonus) {
                             if (defObject.Length > 0) {
                                 if (gameObject.name.Contains("e4")) {
-                                    GameObject obj = (GameObject)GameObject.Instantiate(defObject[0], transform.position, Quaternion.identity);
+                                    GameObject.Instantiate(defObject[0], transform.position, Quaternion.identity);
                                 }
                             }
                         }

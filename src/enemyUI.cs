@@ -31,7 +31,7 @@ public class enemyUI : MonoBehaviour {
         healthSlider.value = enemyHP;
         Vector3 worldPos = new Vector3(transform.position.x, transform.position.y + healthPanelOffset, transform.position.z);
         Vector3 screenPos = Camera.main.WorldToScreenPoint(worldPos);
-        healthPanel.transform.position = new Vector3(screenPos.x, screenPos.y, screenPos.z);
+        healthPanel.transform.position = screenPos;
         
     }
 

@@ -31,9 +31,7 @@ public class openURL : MonoBehaviour {
             this._joystickEnabled.SetActive(true);
             
 		} else {
-            Color c = GetComponent<Button>().targetGraphic.color;
-            c = Color.red;
-            GetComponent<Button>().targetGraphic.color = c;
+            GetComponent<Button>().targetGraphic.color = Color.red;
             PlayerPrefs.DeleteKey ("joystick");
 			_joystickDisabled.SetActive (true);
 		}
